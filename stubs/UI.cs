@@ -1,0 +1,18 @@
+// A plain stand-in for the Unity engine, not the engine: the UI controls.
+namespace UnityEngine.UI;
+
+public class Text : MonoBehaviour
+{
+    public string text = "";
+}
+
+public class Slider : MonoBehaviour
+{
+    public float value;
+}
+
+public class InputField : MonoBehaviour
+{
+    public string text = "";
+    public TouchScreenKeyboardType keyboardType;
+}
