@@ -1,5 +1,4 @@
-// The example that does the Unity engine's part, not the engine: it loads the first scene, runs the
-// frames, 60 a second, and feeds the player's typed commands, one a line.
+// The example that does the Unity engine's part: it runs the frames and feeds typed commands.
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
@@ -15,40 +14,40 @@ public static class Program
         Application.quitting += () => quit = true;
         Scenes.Hook();
         SceneManager.LoadScene("MainMenu");
-        Frames(1);
-        System.Console.WriteLine(Status());
-        string line;
-        while (!quit && (line = System.Console.ReadLine()) != null)
+        string line = "wait 0";
+        while (!quit && line != null)
         {
             if (!Run(line.Split(' ', System.StringSplitOptions.RemoveEmptyEntries)))
             {
                 System.Console.WriteLine("unknown: " + line);
             }
-            System.Console.WriteLine(Status());
+            GameObject player = GameObject.FindGameObjectWithTag("Player"), winner = GameObject.Find("MapWinner");
+            System.Console.WriteLine(SceneManager.GetActiveScene().name
+                + (player ? " | player " + player.transform.position + " health " + player.GetComponent<PlayerControllerScript>().health : "")
+                + (winner ? " | " + winner.GetComponent<Text>().text : "")
+                + " | timeScale " + Time.timeScale + " | cursor " + Cursor.lockState);
+            line = System.Console.ReadLine();
         }
     }
 
     static bool Run(string[] words)
     {
-        // A control's or axis's name may hold spaces ("Mouse X"); its value is the last word.
+        // Names may hold spaces ("Mouse X"); a value is the last word.
         string arg = string.Join(" ", words.Skip(1)), name = string.Join(" ", words.Skip(1).SkipLast(1));
-        float value;
+        float value = 0;
         switch (words.FirstOrDefault())
         {
             case "wait" when float.TryParse(arg, out value):
-                Frames((int)System.Math.Round(value * 60));
-                return true;
+                break;
             case "key" when System.Enum.TryParse(arg, out KeyCode key):
                 Host.PressKey(key);
-                Frames(1);
-                return true;
+                break;
             case "axis" when float.TryParse(words.Last(), out value):
                 Host.HoldAxis(name, value);
                 return true;
             case "click" when Scenes.buttons.ContainsKey(arg) && GameObject.Find(arg):
                 Scenes.buttons[arg]();
-                Frames(1);
-                return true;
+                break;
             case "set" when name == "Slider" && float.TryParse(words.Last(), out value):
                 GameObject.Find("Slider").GetComponent<Slider>().value = value;
                 GameObject.Find("Pause").GetComponent<PauseScript>().SliderUpdated();
@@ -62,24 +61,14 @@ public static class Program
                     System.Console.WriteLine(g.name + " " + g.tag + " " + g.transform.position);
                 }
                 return true;
+            default:
+                return false;
         }
-        return false;
-    }
-
-    static void Frames(int count)
-    {
-        for (int i = 0; i < count; i++)
+        // A wait runs its frames; a key or a click takes one.
+        for (int i = 0; i < System.Math.Max(1, System.Math.Round(value * 60)); i++)
         {
             Host.Frame(1 / 60f);
         }
-    }
-
-    static string Status()
-    {
-        GameObject player = GameObject.FindGameObjectWithTag("Player"), winner = GameObject.Find("MapWinner");
-        return SceneManager.GetActiveScene().name
-            + (player ? " | player " + player.transform.position + " health " + player.GetComponent<PlayerControllerScript>().health : "")
-            + (winner ? " | " + winner.GetComponent<Text>().text : "")
-            + " | timeScale " + Time.timeScale + " | cursor " + Cursor.lockState;
+        return true;
     }
 }

@@ -1,5 +1,5 @@
-// The example that does the Unity engine's part, not the engine: it builds each scene from the game's
-// classes when it loads, with the fields, names and tags that a scene sets in the inspector.
+// The example that does the Unity engine's part: it builds each scene when it loads, with the fields,
+// names and tags that a scene sets in the inspector.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,7 +10,7 @@ using UnityEngine.UI;
 public static class Scenes
 {
     // The active scene's buttons, pressed by name.
-    public static Dictionary<string, Action> buttons = new Dictionary<string, Action>();
+    public static Dictionary<string, Action> buttons = new();
 
     public static void Hook()
     {
@@ -37,11 +37,9 @@ public static class Scenes
             return;
         }
         Wall(new Vector3(0, -5.5f, 0), new Vector3(100, 1, 100));
-        Wall(new Vector3(0, 0, -20), new Vector3(100, 40, 1));
         GameObject winner = Make("MapWinner", Vector3.zero);
         winner.AddComponent<MapWinnerScript>().enemiesLeft = winner.AddComponent<Text>();
         GameObject tuning = Make("Tuning", Vector3.zero);
-        // Sensitivity, flying speed, drone speed, spider bullet speed, spider interval.
         tuning.AddComponent<TuningScript>().fields = new[] { "8", "10", "5", "10", "1" }.Select((v, i) =>
         {
             InputField f = Make("Field" + (i + 1), Vector3.zero, 0, tuning).AddComponent<InputField>();
@@ -50,7 +48,7 @@ public static class Scenes
         }).ToArray();
         if (scene.name == "Level1")
         {
-            // Its up axis points at the player, who deflects its bullets back into it.
+            // It fires at the player along its up axis.
             CannonScript cannon = Enemy<CannonScript>("Cannon", new Vector3(0, 0, 30));
             cannon.transform.rotation = Quaternion.Euler(-90, 0, 0);
             cannon.spawnLocation = Make("Muzzle", new Vector3(0, 0, 28), 0, cannon.gameObject).transform;
@@ -58,7 +56,7 @@ public static class Scenes
             cannon.interval = 3;
             return;
         }
-        // A ledge for the crawler to walk on, the spider riding it.
+        // A ledge for the crawler, the spider riding it.
         Wall(new Vector3(-15, 0, 10), new Vector3(4, 1, 20));
         GameObject crawler = Make("WallCrawler", new Vector3(-15, 1, 5));
         crawler.AddComponent<WallCrawlingScript>();
@@ -75,7 +73,6 @@ public static class Scenes
         FlyingEnemyScript drone = Enemy<FlyingEnemyScript>("Drone", Vector3.zero, 1);
         drone.gameObject.SetActive(false);
         drone.gameObject.AddComponent<Rigidbody>();
-        // Its trigger feels the enemies near it.
         Trigger(drone.gameObject, 6);
         drone.movementSpeed = 5;
         drone.acceleration = 10;
@@ -86,7 +83,6 @@ public static class Scenes
         mine.AddComponent<MeshRenderer>();
         MineScript ms = mine.AddComponent<MineScript>();
         ms.partSys = mine.AddComponent<ParticleSystem>();
-        ms.body = mine.AddComponent<Rigidbody>();
         ms.speed = 5;
 
         OrbBossScript boss = Enemy<OrbBossScript>("OrbBoss", new Vector3(0, 10, 40));
@@ -97,8 +93,8 @@ public static class Scenes
     static GameObject Make(string name, Vector3 position, float size = 0, GameObject parent = null, string tag = "Untagged")
     {
         var g = new GameObject(name) { tag = tag };
-        g.transform.position = position;
         g.transform.parent = parent?.transform;
+        g.transform.position = position;
         if (size > 0)
         {
             g.AddComponent<BoxCollider>().size = new Vector3(size, size, size);
@@ -112,7 +108,6 @@ public static class Scenes
         buttons[name] = onClick;
     }
 
-    // The pause object and the player, in the hub and in each level.
     static void Player()
     {
         GameObject pause = Make("Pause", Vector3.zero);
@@ -133,7 +128,7 @@ public static class Scenes
     {
         GameObject gate = Make("Gate" + level, position);
         Trigger(gate, 4);
-        gate.AddComponent<MeshRenderer>().material = new Material { name = "Gate" };
+        gate.AddComponent<MeshRenderer>();
         MapGateScript g = gate.AddComponent<MapGateScript>();
         g.mapName = level;
         g.rotationSpeed = 45;

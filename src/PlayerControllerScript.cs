@@ -34,7 +34,7 @@ public class PlayerControllerScript : MonoBehaviour
                 sensitivity = PlayerPrefs.GetInt("Sensitivity");
             }
         }
-        // A free cursor means the pause menu or the tuning panel is in use.
+        // A free cursor means the pause menu or the tuning panel is open.
         if (Cursor.lockState != CursorLockMode.Locked)
         {
             return;

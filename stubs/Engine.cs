@@ -1,4 +1,4 @@
-// A plain stand-in for the Unity engine, not the engine: time, input, preferences and the application.
+// A plain stand-in for the Unity engine: time, input, preferences and the application.
 using System;
 using System.Collections.Generic;
 
@@ -44,7 +44,7 @@ public enum TouchScreenKeyboardType
 // Kept in memory for the run.
 public static class PlayerPrefs
 {
-    static Dictionary<string, int> ints = new Dictionary<string, int>();
+    static Dictionary<string, int> ints = new();
 
     public static int GetInt(string key) => ints.TryGetValue(key, out int v) ? v : 0;
     public static void SetInt(string key, int value) => ints[key] = value;

@@ -1,5 +1,4 @@
-// A plain stand-in for the Unity engine, not the engine: the frame loop, and the host's side of it
-// (run a frame, press a key, hold an axis).
+// A plain stand-in for the Unity engine: the frame loop; the host runs frames, presses keys, holds axes.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -11,15 +10,15 @@ namespace UnityEngine;
 
 public static class Host
 {
-    internal static List<GameObject> objects = new List<GameObject>();
-    internal static HashSet<KeyCode> keys = new HashSet<KeyCode>();
-    internal static Dictionary<string, float> axes = new Dictionary<string, float>();
-    static List<(Object obj, float due)> destroys = new List<(Object, float)>();
-    static List<(MonoBehaviour owner, IEnumerator routine, float due)> routines = new List<(MonoBehaviour, IEnumerator, float)>();
+    internal static List<GameObject> objects = new();
+    internal static HashSet<KeyCode> keys = new();
+    internal static Dictionary<string, float> axes = new();
+    static List<(Object obj, float due)> destroys = new();
+    static List<(MonoBehaviour owner, IEnumerator routine, float due)> routines = new();
     // Scaled seconds since the host began.
     static float now;
 
-    // GetKeyDown answers true for the key during the next frame.
+    // GetKeyDown is true during the next frame.
     public static void PressKey(KeyCode key) => keys.Add(key);
 
     public static void HoldAxis(string axisName, float value) => axes[axisName] = value;
@@ -93,16 +92,9 @@ public static class Host
     // Calls a message by name, private ones included; as in Unity, an exception is printed and the frame goes on.
     static void Send(MonoBehaviour b, string message, params object[] args)
     {
-        Type t = b.GetType();
-        MethodInfo m = null;
-        while (m == null && t != typeof(MonoBehaviour))
-        {
-            m = t.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            t = t.BaseType;
-        }
         try
         {
-            m?.Invoke(b, args);
+            b.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(b, args);
         }
         catch (TargetInvocationException e)
         {

@@ -1,4 +1,4 @@
-// A plain stand-in for the Unity engine, not the engine: objects, components and the hierarchy.
+// A plain stand-in for the Unity engine: objects, components and the hierarchy.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -38,42 +38,32 @@ public class Object
 
     static T Instantiate<T>(T original, Action<Transform> place) where T : Object
     {
-        var map = new Dictionary<Object, Object>();
-        GameObject copy = Copy((GameObject)(Object)original, map);
-        // Public fields are copied as Unity serializes them; references into the original point at the copy.
-        foreach (KeyValuePair<Object, Object> pair in map.Where(p => p.Key is Component))
-        {
-            foreach (FieldInfo f in pair.Key.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-            {
-                object v = f.GetValue(pair.Key);
-                f.SetValue(pair.Value, v is Object o && map.ContainsKey(o) ? map[o] : v);
-            }
-        }
-        place?.Invoke(copy.transform);
-        Host.Wake(copy.Family());
-        return (T)(Object)copy;
-    }
-
-    static GameObject Copy(GameObject original, Dictionary<Object, Object> map)
-    {
-        var copy = new GameObject(original.name + "(Clone)") { tag = original.tag };
-        map[original] = copy;
-        foreach (Component c in original.components)
+        var source = (GameObject)(Object)original;
+        var copy = new GameObject(source.name + "(Clone)") { tag = source.tag };
+        var map = new Dictionary<Object, Object> { [source] = copy };
+        foreach (Component c in source.components)
         {
             map[c] = c is Transform ? copy.transform : copy.Add((Component)Activator.CreateInstance(c.GetType()));
         }
-        foreach (Transform child in original.transform.children)
+        // Public fields are copied as Unity serializes them; references to the original point at the copy.
+        foreach (Component c in source.components)
         {
-            Copy(child.gameObject, map).transform.parent = copy.transform;
+            foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+            {
+                object v = f.GetValue(c);
+                f.SetValue(map[c], v is Object o && map.ContainsKey(o) ? map[o] : v);
+            }
         }
-        return copy;
+        place?.Invoke(copy.transform);
+        Host.Wake(new[] { copy });
+        return (T)(Object)copy;
     }
 }
 
 public class GameObject : Object
 {
     public string tag = "Untagged";
-    internal List<Component> components = new List<Component>();
+    internal List<Component> components = new();
 
     public GameObject(string name)
     {
@@ -101,7 +91,6 @@ public class GameObject : Object
         return c;
     }
 
-    // This object, then its children's, depth first.
     internal IEnumerable<GameObject> Family() => transform.children.SelectMany(c => c.gameObject.Family()).Prepend(this);
 }
 
@@ -133,7 +122,7 @@ public class Transform : Component
 {
     public Vector3 localPosition;
     public Quaternion localRotation = Quaternion.identity;
-    internal List<Transform> children = new List<Transform>();
+    internal List<Transform> children = new();
     Transform parentTransform;
 
     public Transform parent
@@ -141,14 +130,9 @@ public class Transform : Component
         get => parentTransform;
         set
         {
-            // As in Unity, the child keeps its place in the world.
-            Vector3 p = position;
-            Quaternion r = rotation;
             parentTransform?.children.Remove(this);
             parentTransform = value;
             value?.children.Add(this);
-            position = p;
-            rotation = r;
         }
     }
 

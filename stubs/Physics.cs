@@ -1,4 +1,4 @@
-// A plain stand-in for the Unity engine, not the engine: raycasts and contacts between axis-aligned boxes.
+// A plain stand-in for the Unity engine: raycasts and contacts between axis-aligned boxes.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,41 +15,28 @@ public struct RaycastHit
 
 public static class Physics
 {
-    static HashSet<(Collider, Collider)> ignored = new HashSet<(Collider, Collider)>();
-    static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+    static HashSet<(Collider, Collider)> ignored = new();
+    static HashSet<(Collider, Collider)> touching = new();
 
     public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true)
     {
         foreach (var pair in new[] { (collider1, collider2), (collider2, collider1) })
         {
-            if (ignore)
-            {
-                ignored.Add(pair);
-            }
-            else
-            {
-                ignored.Remove(pair);
-            }
+            _ = ignore ? ignored.Add(pair) : ignored.Remove(pair);
         }
     }
 
-    // The nearest box that the ray enters within maxDistance; triggers count, and a box that
-    // holds the origin is skipped.
+    // The nearest box entered within maxDistance; triggers count, a box holding the origin doesn't.
     public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
     {
         hitInfo = new RaycastHit();
         Vector3 d = direction.normalized;
         foreach (BoxCollider c in Colliders(Host.Live()))
         {
-            float near = float.NegativeInfinity, far = float.PositiveInfinity;
+            float near = float.NegativeInfinity, far = hitInfo.collider is null ? maxDistance : hitInfo.distance;
             int axis = 0;
             for (int i = 0; i < 3; i++)
             {
-                if (d[i] == 0)
-                {
-                    far = origin[i] < c.min[i] || origin[i] > c.max[i] ? -1 : far;
-                    continue;
-                }
                 float t1 = (c.min[i] - origin[i]) / d[i], t2 = (c.max[i] - origin[i]) / d[i];
                 if (Math.Min(t1, t2) > near)
                 {
@@ -58,7 +45,7 @@ public static class Physics
                 }
                 far = Math.Min(far, Math.Max(t1, t2));
             }
-            if (near > 0 && near <= far && near <= maxDistance && (hitInfo.collider is null || near < hitInfo.distance))
+            if (near > 0 && near <= far)
             {
                 float s = -Math.Sign(d[axis]);
                 hitInfo = new RaycastHit { collider = c, distance = near, point = origin + d * near, normal = new Vector3(axis == 0 ? s : 0, axis == 1 ? s : 0, axis == 2 ? s : 0) };
@@ -67,7 +54,7 @@ public static class Physics
         return hitInfo.collider is object;
     }
 
-    // Sends the enter and exit messages for boxes that began or ceased to overlap this frame.
+    // Enter messages for boxes that began to overlap, exit ones for triggers that ceased.
     internal static void Contacts(List<GameObject> live)
     {
         List<BoxCollider> all = Colliders(live);

@@ -1,4 +1,4 @@
-// A plain stand-in for the Unity engine, not the engine: scenes.
+// A plain stand-in for the Unity engine: scenes.
 using System;
 
 namespace UnityEngine.SceneManagement;

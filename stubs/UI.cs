@@ -1,4 +1,4 @@
-// A plain stand-in for the Unity engine, not the engine: the UI controls.
+// A plain stand-in for the Unity engine: the UI controls.
 namespace UnityEngine.UI;
 
 public class Text : MonoBehaviour

@@ -1,4 +1,4 @@
-// A plain stand-in for the Unity engine, not the engine: Unity's vector math, left-handed, +y up, +z forward.
+// A plain stand-in for the Unity engine: Unity's vector math, left-handed, +y up, +z forward.
 using System;
 using System.Globalization;
 
@@ -15,26 +15,25 @@ public struct Vector3
         this.z = z;
     }
 
-    public static Vector3 zero => new Vector3(0, 0, 0);
-    public static Vector3 up => new Vector3(0, 1, 0);
-    public static Vector3 right => new Vector3(1, 0, 0);
-    public static Vector3 forward => new Vector3(0, 0, 1);
+    public static Vector3 zero => new(0, 0, 0);
+    public static Vector3 up => new(0, 1, 0);
+    public static Vector3 right => new(1, 0, 0);
+    public static Vector3 forward => new(0, 0, 1);
 
     public float this[int i] => i == 0 ? x : i == 1 ? y : z;
     public float sqrMagnitude => x * x + y * y + z * z;
     public float magnitude => MathF.Sqrt(sqrMagnitude);
-    // Like Unity, a vector too short to have a direction normalizes to zero.
     public Vector3 normalized => magnitude > 1e-5f ? this / magnitude : zero;
 
-    public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
-    public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-    public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
-    public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
+    public static Vector3 operator +(Vector3 a, Vector3 b) => new(a.x + b.x, a.y + b.y, a.z + b.z);
+    public static Vector3 operator -(Vector3 a, Vector3 b) => new(a.x - b.x, a.y - b.y, a.z - b.z);
+    public static Vector3 operator -(Vector3 a) => new(-a.x, -a.y, -a.z);
+    public static Vector3 operator *(Vector3 a, float d) => new(a.x * d, a.y * d, a.z * d);
     public static Vector3 operator *(float d, Vector3 a) => a * d;
-    public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
+    public static Vector3 operator /(Vector3 a, float d) => new(a.x / d, a.y / d, a.z / d);
 
     public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
-    public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
+    public static Vector3 Cross(Vector3 a, Vector3 b) => new(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
     public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Math.Clamp(t, 0, 1);
 
     public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z);
@@ -52,7 +51,7 @@ public struct Quaternion
         this.w = w;
     }
 
-    public static Quaternion identity => new Quaternion(0, 0, 0, 1);
+    public static Quaternion identity => new(0, 0, 0, 1);
 
     // Turns about z, then x, then y, in degrees.
     public static Quaternion Euler(float x, float y, float z) => Axis(Vector3.up, y) * Axis(Vector3.right, x) * Axis(Vector3.forward, z);
@@ -64,13 +63,13 @@ public struct Quaternion
         {
             Vector3 r = this * Vector3.right, u = this * Vector3.up, f = this * Vector3.forward;
             float ex = MathF.Asin(Math.Clamp(-f.y, -1, 1)), ey = MathF.Atan2(f.x, f.z), ez = MathF.Atan2(r.y, u.y);
-            return new Vector3(Degrees(ex), Degrees(ey), Degrees(ez));
+            return new(Degrees(ex), Degrees(ey), Degrees(ez));
         }
     }
 
     public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
 
-    // Yaw and pitch onto forward, then the roll that brings up nearest to upwards.
+    // Yaw and pitch onto forward, then the roll toward upwards.
     public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
     {
         Vector3 f = forward.normalized, w = upwards - f * Vector3.Dot(upwards, f);
@@ -92,7 +91,7 @@ public struct Quaternion
         return Normalize(new Quaternion(c.x, c.y, c.z, 1 + d));
     }
 
-    public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
+    public static Quaternion operator *(Quaternion a, Quaternion b) => new(
         a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
         a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
         a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x,
@@ -104,19 +103,19 @@ public struct Quaternion
         return v + q.w * t + Vector3.Cross(u, t);
     }
 
-    public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
+    public static Quaternion Inverse(Quaternion q) => new(-q.x, -q.y, -q.z, q.w);
 
     static Quaternion Axis(Vector3 axis, float degrees)
     {
         float h = degrees * MathF.PI / 360;
         Vector3 a = axis * MathF.Sin(h);
-        return new Quaternion(a.x, a.y, a.z, MathF.Cos(h));
+        return new(a.x, a.y, a.z, MathF.Cos(h));
     }
 
     static Quaternion Normalize(Quaternion q)
     {
         float m = MathF.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
-        return new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
+        return new(q.x / m, q.y / m, q.z / m, q.w / m);
     }
 
     static float Degrees(float radians) => (radians * 180 / MathF.PI + 360) % 360;
