@@ -61,9 +61,8 @@ public struct Quaternion
     {
         get
         {
-            Vector3 r = this * Vector3.right, u = this * Vector3.up, f = this * Vector3.forward;
-            float ex = MathF.Asin(Math.Clamp(-f.y, -1, 1)), ey = MathF.Atan2(f.x, f.z), ez = MathF.Atan2(r.y, u.y);
-            return new(Degrees(ex), Degrees(ey), Degrees(ez));
+            Vector3 r = this * Vector3.right, u = this * Vector3.up, e = Aim(this * Vector3.forward);
+            return new(e.x, e.y, Degrees(MathF.Atan2(r.y, u.y)));
         }
     }
 
@@ -73,22 +72,21 @@ public struct Quaternion
     public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
     {
         Vector3 f = forward.normalized, w = upwards - f * Vector3.Dot(upwards, f);
-        Quaternion q = Euler(Degrees(MathF.Asin(Math.Clamp(-f.y, -1, 1))), Degrees(MathF.Atan2(f.x, f.z)), 0);
+        Quaternion q = Euler(Aim(f));
         Vector3 u = q * Vector3.up;
         return q * Euler(0, 0, Degrees(MathF.Atan2(Vector3.Dot(Vector3.Cross(u, w), f), Vector3.Dot(u, w))));
     }
 
     public static Quaternion FromToRotation(Vector3 from, Vector3 to)
     {
-        Vector3 a = from.normalized, b = to.normalized, c = Vector3.Cross(a, b);
-        float d = Vector3.Dot(a, b);
-        if (d < -0.99999f)
+        Vector3 a = from.normalized, b = to.normalized, axis = Vector3.Cross(a, b).normalized;
+        if (Vector3.Dot(a, b) < -0.99999f)
         {
             // Opposite directions: half a turn about any axis square to them.
-            Vector3 axis = Vector3.Cross(a, Vector3.forward).normalized;
+            axis = Vector3.Cross(a, Vector3.forward).normalized;
             return Axis(axis.sqrMagnitude == 0 ? Vector3.up : axis, 180);
         }
-        return Normalize(new Quaternion(c.x, c.y, c.z, 1 + d));
+        return Axis(axis, MathF.Acos(Math.Clamp(Vector3.Dot(a, b), -1, 1)) * 180 / MathF.PI);
     }
 
     public static Quaternion operator *(Quaternion a, Quaternion b) => new(
@@ -112,11 +110,8 @@ public struct Quaternion
         return new(a.x, a.y, a.z, MathF.Cos(h));
     }
 
-    static Quaternion Normalize(Quaternion q)
-    {
-        float m = MathF.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
-        return new(q.x / m, q.y / m, q.z / m, q.w / m);
-    }
+    // The pitch and yaw that turn forward onto f.
+    static Vector3 Aim(Vector3 f) => new(Degrees(MathF.Asin(Math.Clamp(-f.y, -1, 1))), Degrees(MathF.Atan2(f.x, f.z)), 0);
 
     static float Degrees(float radians) => (radians * 180 / MathF.PI + 360) % 360;
 }

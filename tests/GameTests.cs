@@ -285,13 +285,18 @@ public class GameTests
         Load("Level2");
         Run(0);
         InputField[] fields = Find<TuningScript>("Tuning").fields;
+        fields[0].text = "";
+        Press(KeyCode.K);
+        Assert.Equal(0.01f, Time.timeScale);
+        Assert.Equal(CursorLockMode.None, Cursor.lockState);
+        Press(KeyCode.K);
+        // An empty field throws before any value is applied.
+        Assert.Equal(10, Player().flyingSpeed);
         for (int i = 0; i < 5; i++)
         {
             fields[i].text = "" + (i + 1);
         }
         Press(KeyCode.K);
-        Assert.Equal(0.01f, Time.timeScale);
-        Assert.Equal(CursorLockMode.None, Cursor.lockState);
         Press(KeyCode.K);
         SpiderEnemyScript spider = Find<SpiderEnemyScript>("Spider");
         Assert.Equal(new float[] { 1, 2, 3, 4, 5 }, new[] { Player().sensitivity, Player().flyingSpeed, All<FlyingEnemyScript>().Single().movementSpeed, spider.enemyProjectile.GetComponent<BulletScript>().bulletSpeed, spider.attackInterval });
