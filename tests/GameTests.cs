@@ -129,7 +129,6 @@ public class GameTests
         float z = bullet.position.z;
         Run(0.5f);
         Assert.Equal(z - 5, bullet.position.z, 1);
-        // Out of reach, it misses.
         Player().deflectReach = 2;
         Press(KeyCode.Mouse0);
         Player().deflectReach = 10;
@@ -160,7 +159,7 @@ public class GameTests
     }
 
     [Fact]
-    public void CannonFiresUpEveryIntervalAndBulletsLast10Seconds()
+    public void CannonFiresUpEveryIntervalBulletsLast10SecondsWallsStopThem()
     {
         Load("Level1");
         Find<CannonScript>("Cannon").transform.rotation = Quaternion.identity;
@@ -168,9 +167,11 @@ public class GameTests
         Assert.Equal(Vector3.up, All<BulletScript>().Single().direction);
         Run(3);
         Assert.Equal(2, All<BulletScript>().Length);
-        // The first is gone after 10 s.
         Run(7);
         Assert.Equal(3, All<BulletScript>().Length);
+        Wall(Vector3.forward * 30);
+        Run(10);
+        Assert.Empty(All<BulletScript>());
     }
 
     [Fact]
