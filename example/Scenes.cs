@@ -143,7 +143,7 @@ public static class Scenes
         c.isTrigger = true;
     }
 
-    static void Wall(Vector3 position, Vector3 size)
+    public static void Wall(Vector3 position, Vector3 size)
     {
         Make("Wall", position, 1, null, "wall").GetComponent<BoxCollider>().size = size;
     }

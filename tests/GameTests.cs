@@ -45,13 +45,6 @@ public class GameTests
     static PlayerControllerScript Player() => Find<PlayerControllerScript>("Player");
     static string Scene() => SceneManager.GetActiveScene().name;
 
-    static void Wall(Vector3 position)
-    {
-        GameObject wall = new GameObject("Wall") { tag = "wall" };
-        wall.AddComponent<BoxCollider>().size = new Vector3(50, 50, 1);
-        wall.transform.position = position;
-    }
-
     [Fact]
     public void MainMenuStartsPlaysAndExits()
     {
@@ -169,7 +162,7 @@ public class GameTests
         Assert.Equal(2, All<BulletScript>().Length);
         Run(7);
         Assert.Equal(3, All<BulletScript>().Length);
-        Wall(Vector3.forward * 30);
+        Scenes.Wall(Vector3.forward * 30, new Vector3(50, 50, 1));
         Run(10);
         Assert.Empty(All<BulletScript>());
     }
@@ -214,7 +207,7 @@ public class GameTests
         Assert.InRange(drone.velocity.magnitude, 4.9f, 5.01f);
         Assert.True(drone.position.z < 25);
         // A wall between puts it to sleep.
-        Wall(drone.position - Vector3.forward * 2);
+        Scenes.Wall(drone.position - Vector3.forward * 2, new Vector3(50, 50, 1));
         Run(0.1f);
         Vector3 velocity = drone.velocity;
         Run(0.1f);
@@ -249,7 +242,7 @@ public class GameTests
     [Fact]
     public void CrawlerClimbsWallsAndEdges()
     {
-        Wall(Vector3.forward * 5);
+        Scenes.Wall(Vector3.forward * 5, new Vector3(50, 50, 1));
         Transform crawler = new GameObject("Crawler").AddComponent<WallCrawlingScript>().transform;
         Run(2);
         Assert.Equal(-1, crawler.up.z, 2);
