@@ -61,6 +61,8 @@ public class MineScript : MonoBehaviour
         // Hides the mesh and destroys the mine once the effect ends. Bullets call this directly.
         partSys.Play();
         GetComponent<MeshRenderer>().enabled = false;
+        GetComponent<Collider>().enabled = false;
+        target = null;
         Destroy(gameObject, partSys.main.duration);
     }
 }

@@ -244,8 +244,10 @@ public class GameTests
     {
         Scenes.Wall(Vector3.forward * 5, new Vector3(50, 50, 1));
         Transform crawler = new GameObject("Crawler").AddComponent<WallCrawlingScript>().transform;
+        crawler.LookAt(new Vector3(1, 0, 1));
         Run(2);
         Assert.Equal(-1, crawler.up.z, 2);
+        Assert.Equal(0.7f, crawler.forward.x, 1);
         Load("Level2");
         Run(1.6f);
         Assert.Equal(1, GameObject.Find("WallCrawler").transform.up.z, 1);
