@@ -41,15 +41,13 @@ public class WallCrawlingScript : MonoBehaviour
             // Blends the normal a fraction of the way each frame. At 60 fps, 4 × 1/60 moves it
             // about 7% toward the target.
             curNormal = Vector3.Lerp(curNormal, hitNormal, 4 * Time.deltaTime);
-            Quaternion myRot2 = Quaternion.FromToRotation(transform.up, curNormal) * transform.rotation;
             // The current rotation is tilted onto the normal, so the heading carries over.
-            transform.rotation = myRot2;
+            transform.rotation = Quaternion.FromToRotation(transform.up, curNormal) * transform.rotation;
 
             // Snaps once the normals differ by under about 0.03 in length, then resumes walking.
             if ((curNormal - hitNormal).sqrMagnitude < 0.001)
             {
-                Quaternion myRot = Quaternion.FromToRotation(transform.up, hitNormal) * transform.rotation;
-                transform.rotation = myRot;
+                transform.rotation = Quaternion.FromToRotation(transform.up, hitNormal) * transform.rotation;
                 isWalking = true;
             }
             
